@@ -137,8 +137,9 @@ namespace ToKMLConversion
                 //arguments[0] is the application location, arg[1] first parameter...
                 fakeFormFill();
                 // In command-line mode the controls are filled, the same conversion as the Run
-                // button runs, and the form closes without being shown.
-                run_button_Click(run_button, null);
+                // button runs, and the form closes without being shown. Arguments that
+                // fakeFormFill refused have closed the form already, and nothing is converted.
+                if (!this.IsDisposed) run_button_Click(run_button, null);
                 this.Close();
             }
         }
@@ -523,7 +524,7 @@ namespace ToKMLConversion
 
                     if (!isGml)
                     {
-                        startInfo = new ProcessStartInfo(ogrPath, "-f KML " + projSource + " -t_srs WGS84 \"" + noExOutputFileName + "_temp.kml\" \"" + newFilePath + "\"");
+                        startInfo = new ProcessStartInfo(ogrPath, "-f KML -dim 3 " + projSource + " -t_srs WGS84 \"" + noExOutputFileName + "_temp.kml\" \"" + newFilePath + "\"");
                     }
                     else
                     {
@@ -535,7 +536,7 @@ namespace ToKMLConversion
                 {
                     if (!isGml)
                     {
-                        startInfo = new ProcessStartInfo(ogrPath, "-f KML " + projSource + " -t_srs WGS84 \"" + noExOutputFileName + "_temp.kml\" \"" + src_file.Text + "\"");
+                        startInfo = new ProcessStartInfo(ogrPath, "-f KML -dim 3 " + projSource + " -t_srs WGS84 \"" + noExOutputFileName + "_temp.kml\" \"" + src_file.Text + "\"");
                     }
                     else
                     {
@@ -1420,11 +1421,11 @@ namespace ToKMLConversion
                 insertSimpleElement("scale", "0.7", xNode_LabelStyle);
                 insertSimpleElement("Icon", "", insertSimpleElement("IconStyle", "", kmllemStyleFolder));
 
-                XmlNode xNode_Folder = xmlDoc.GetElementsByTagName("Folder")[0];//this vector should be filled with only input features
                 XmlNode oldNode_FolderSchema = xmlDoc.GetElementsByTagName("Schema")[0];
-                // Both a Folder and a Schema must be present in the ogr2ogr output. If either is
-                // missing, the null reference ends in the catch.
-                xNode_Folder.ReplaceChild(kmllemStyleFolder, oldNode_FolderSchema);//remove the schema
+                // A Schema must be present in the ogr2ogr output; it is replaced in the node that
+                // holds it (the Document, for ogr2ogr 3). If it is missing, the null reference ends
+                // in the catch.
+                oldNode_FolderSchema.ParentNode.ReplaceChild(kmllemStyleFolder, oldNode_FolderSchema);//remove the schema
 
 
                 // Walks siblings from the first Placemark. i counts every sibling, so "no label"
@@ -1443,7 +1444,7 @@ namespace ToKMLConversion
                     feature = feature.NextSibling;
                     i++;
                 }
-                xmlDoc.Save(noExOutputFileName + ".kml ");
+                xmlDoc.Save(noExOutputFileName + ".kml");
                 if (isKmz)
                 {
                     // The zip entry holds only the file name. The .kml is deleted after zipping.
@@ -2242,7 +2243,8 @@ namespace ToKMLConversion
         {
             try
             {
-                ProcessStartInfo startInfo = new ProcessStartInfo("notepad", helpPath);
+                // Quoted, so a path with spaces or backslashes reaches the editor as one argument.
+                ProcessStartInfo startInfo = new ProcessStartInfo("notepad", "\"" + helpPath + "\"");
 
                 //redirect output
                 startInfo.RedirectStandardOutput = true;

@@ -611,10 +611,11 @@ namespace ToKMLConversion
                 throw new Exception("Unable to create '" + dstShape + "'");
             }
 
-            outDbf = DBFCreate(dstShape.ToLowerInvariant().Replace(".shp", ".dbf"));
+            // The path keeps its case: the C library opens it on a case-sensitive file system.
+            outDbf = DBFCreate(dstShape.Replace(".shp", ".dbf"));
             if (outDbf.Equals(IntPtr.Zero))
             {
-                throw new Exception("Unable to create '" + dstShape.ToLowerInvariant().Replace(".shp", ".dbf") + "'");
+                throw new Exception("Unable to create '" + dstShape.Replace(".shp", ".dbf") + "'");
             }
         }
 
@@ -656,6 +657,8 @@ namespace ToKMLConversion
             catch
             {
             }
+            // The handles are static: cleared, a later run cannot close them a second time.
+            inShp = inDbf = outShp = outDbf = IntPtr.Zero;
         }
 
         /// <summary>
