@@ -1968,12 +1968,9 @@ namespace ToKMLConversion
         // Populates label menu with shape files attributes
         private void populateLabelMenu(string filePath)
         {
-            // Do the files lie in a directory with a space?
-            string savePath = System.IO.Path.GetDirectoryName(filePath) + @"\";
             // Fills label_att and height_att with the column names of the source's first feature.
             // The lists are emptied when no .dbf exists. While the columns are read, the .dbf is
             // copied to a temporary name, which is deleted afterwards.
-            bool spaceInPath = savePath.Contains(" ");
             bool workingDirectoryIsRoot = true;
             string tempPath = "";
 
@@ -1981,6 +1978,10 @@ namespace ToKMLConversion
 
             try
             {
+                // Do the files lie in a directory with a space? An emptied source box is no path,
+                // and its error goes to the log box.
+                string savePath = System.IO.Path.GetDirectoryName(filePath) + @"\";
+                bool spaceInPath = savePath.Contains(" ");
                 // If the dbf file exists read its fields
                 if (System.IO.File.Exists(filePath))
                 {

@@ -179,7 +179,8 @@ namespace ToKMLConversion.Tests
             string folder = Data.NewFolder();
             using (FormDriver window = new FormDriver())
             {
-                window.Type("src_file", Data.Shapefile(folder, "bld"));
+                // A MultiPatch made before in the same window leaves no file handle open behind it.
+                window.Convert(Data.Shapefile(folder, "bld"), folder + "/multipatch.shp");
                 window.Control<CheckBox>("height_checkBox").Checked = true;
                 window.Control<NumericUpDown>("height_numeric").Value = 5;
                 window.Type("scaling_box", "3");

@@ -43,6 +43,10 @@ namespace ToKMLConversion.Tests
                     Assert.Equal(0, box.SelectedIndex);
                 }
 
+                // An emptied box is no path: its error goes to the log box.
+                window.Type("src_file", "");
+                Assert.NotEqual("Correct source shapefile", window.Log);
+
                 // A source without its .dbf empties the lists.
                 File.Delete(Path.ChangeExtension(source, ".dbf"));
                 window.Type("src_file", folder + "/other/bld.shp");
