@@ -55,7 +55,7 @@ namespace ToKMLConversion.Tests
             foreach (XElement placemark in placemarks)
             {
                 XElement multi = Child(placemark, "MultiGeometry");
-                Assert.Single(multi.Elements().Where(e => e.Name.LocalName == "Point"));
+                Assert.Single(multi.Elements(), e => e.Name.LocalName == "Point");
                 foreach (XElement polygon in multi.Elements().Where(e => e.Name.LocalName == "Polygon"))
                 {
                     Assert.Equal("1", Child(polygon, "extrude").Value);
