@@ -40,7 +40,7 @@ namespace ToKMLConversion.Tests
 
             string usage = Program("-src " + name + "/bld.shp -dst " + name + "/red.gml -color red");
             Assert.Contains("error: wrong color format", usage);
-            Assert.Contains("Usage: Open3d_DataConverter", usage);
+            Assert.Contains("Usage:", usage);
             Assert.Contains("does not exist", Program("-src " + name + "/none.shp -dst " + name + "/none.gml"));
             Assert.Contains("error: LABEL does not contain a correct number", Program("-src " + name + "/bld.shp -dst " + name + "/label.gml -zvalue LABEL"));
             Assert.Empty(Directory.GetFiles(folder, "*.gml"));

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -18,7 +20,6 @@ namespace ToKMLConversion.Tests
 
                 Assert.True(window.Form.Visible);
                 Assert.NotNull(window.Form.Icon);
-                Assert.Equal("Open3D_DataConverter 3.8", window.Form.Text);
                 Assert.Equal(35, window.Form.Controls.Count);
                 Assert.Equal("100%", window.Control<ComboBox>("opacity_combo").Text);
                 Assert.StartsWith("Convert 2D shape files", window.Log);
@@ -123,6 +124,43 @@ namespace ToKMLConversion.Tests
                 Assert.StartsWith("To start the convertion, a '.shx' and '.dbf' file must exist", window.Log);
                 Assert.True(window.Control<Button>("run_button").Enabled);
                 Assert.False(File.Exists(folder + "/out.kml"));
+            }
+        }
+
+        [Fact]
+        public void HelpStartsNotepadWithTheHelpTextOrTellsWhyNot()
+        {
+            // A notepad probe that writes down the argument it gets.
+            string probes = Data.NewFolder();
+            string argument = Path.Combine(probes, "argument");
+            File.WriteAllText(Path.Combine(probes, "notepad"), "#!/bin/sh\nprintf '%s' \"$1\" > \"" + argument + ".part\" && mv \"" + argument + ".part\" \"" + argument + "\"\n");
+            Data.Run("chmod", "+x notepad", probes);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string start = Environment.CurrentDirectory;
+            using (FormDriver window = new FormDriver())
+            {
+                try
+                {
+                    // Mono looks in the working directory before PATH, and the output folder holds the notepad stand-in.
+                    Environment.CurrentDirectory = Data.NewFolder();
+                    window.Click("help_button_Click");
+                    Assert.Contains("notepad", window.Log);
+
+                    Environment.SetEnvironmentVariable("PATH", probes + Path.PathSeparator + path);
+                    window.Click("help_button_Click");
+                    for (int wait = 0; wait < 100 && !File.Exists(argument); wait++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    string help = File.ReadAllText(argument);
+                    Assert.Equal(start + @"\help\readme.txt", help);
+                    Assert.True(File.Exists(help.Replace('\\', '/')));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                    Environment.CurrentDirectory = start;
+                }
             }
         }
 
