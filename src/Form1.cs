@@ -118,8 +118,8 @@ namespace ToKMLConversion
         private NumberFormatInfo format = new System.Globalization.NumberFormatInfo();
         private string noExOutputFileName;
         /// <summary>
-        /// Height range for the GML envelope. Both start at 0 and are only widened by
-        /// extractFeatureDetails, so 0 always lies inside the range.
+        /// Height range for the GML envelope. createGML sets both to 0, and they are only widened
+        /// by extractFeatureDetails, so 0 always lies inside the range.
         /// </summary>
         private double minZ, maxZ;
 
@@ -301,6 +301,7 @@ namespace ToKMLConversion
                             bool succ = double.TryParse(value, ns, format, out numericValue);
                             if (!succ)
                             {
+                                sharpmapSF.Close();
                                 throw new Exception(heightName + " does not contain a correct number to be used as a z value");
                             }
 
@@ -343,6 +344,9 @@ namespace ToKMLConversion
             isGml = false;
             isShp = false;
             isOBJ = false;
+            // In GUI mode the height attribute is the one picked for this run, not one kept from
+            // an earlier run. In command-line mode the -zvalue set by fakeFormFill is kept.
+            if (arguments.Length <= 1) heightName = "";
             // EndsWith compares case-sensitively here, so upper-case extensions fall through to
             // the unknown-type branch.
             if (dst_file.Text.EndsWith(".kmz"))
@@ -501,8 +505,11 @@ namespace ToKMLConversion
                 // If file name contains spaces create a temporal copy without spaces and then erease
                 if (System.IO.Path.GetFileName(src_file.Text).Contains(" "))
                 {
-                    // An existing file under the underscore name is deleted first so File.Copy
-                    // cannot fail on it.
+                    // The user's own files under the underscore name are kept: the copy takes a
+                    // name that none of its .shp, .shx and .dbf has yet.
+                    while (System.IO.File.Exists(newFilePath) || System.IO.File.Exists(newFilePath.Replace(".shp", ".shx")) ||
+                           System.IO.File.Exists(newFilePath.Replace(".shp", ".dbf")))
+                        newFilePath = newFilePath.Replace(".shp", "_.shp");
                     if (System.IO.File.Exists(newFilePath))
                     {
                         System.IO.File.Delete(newFilePath);
@@ -554,9 +561,8 @@ namespace ToKMLConversion
 
                 //exec kml transformation
                 command = Process.Start(startInfo);
-                // Waits at most 10 seconds. If ogr2ogr is still running then, reading ExitCode
-                // throws and the catch returns false.
-                command.WaitForExit(10000);
+                // Waits until ogr2ogr ends, however long a large source takes.
+                command.WaitForExit();
 
                 // erease temporal files created when file name had spaces
                 if (System.IO.Path.GetFileName(src_file.Text).Contains(" "))
@@ -605,6 +611,7 @@ namespace ToKMLConversion
                 NumberFormatInfo format = new NumberFormatInfo();
                 int recordCount = 0;
                 bool isVeg = false;
+                minZ = maxZ = 0;
 
                 // Creates XML document using the GML3 template
                 // cityModel is converted into the root element of the gml document
@@ -689,6 +696,7 @@ namespace ToKMLConversion
 
                 // gml:boundedBy
                 BoundingBox bbox = sharpmapSF.GetExtents();
+                sharpmapSF.Close();
                 XmlNode nodeBoundedBy = insertSimpleElement("boundedBy", "", cityModel, "gml", cityModel);
                 XmlNode nodeEnvelope = appendSimpleElement("Envelope", "", nodeBoundedBy, "gml", cityModel);
                 nodeEnvelope.Attributes.Append(xmlDoc.CreateAttribute("srsName"));
@@ -760,6 +768,7 @@ namespace ToKMLConversion
                             bool succ = double.TryParse(value, ns, format, out numericValue);
                             if (!succ)
                             {
+                                sharpmapSF.Close();
                                 throw new Exception(heightName + " does not contain a correct number to be used as a z value");
                             }
                         }
@@ -823,6 +832,7 @@ namespace ToKMLConversion
                             bool succ = double.TryParse(value, ns, format, out numericValue);
                             if (!succ)
                             {
+                                sharpmapSF.Close();
                                 throw new Exception(heightName + " does not contain a correct number to be used as a z value");
                             }
                         }
@@ -1970,7 +1980,7 @@ namespace ToKMLConversion
         {
             // Fills label_att and height_att with the column names of the source's first feature.
             // The lists are emptied when no .dbf exists. While the columns are read, the .dbf is
-            // copied to a temporary name, which is deleted afterwards.
+            // copied to a temporary name that no file has yet, and the copy is deleted afterwards.
             bool workingDirectoryIsRoot = true;
             string tempPath = "";
 
@@ -2033,8 +2043,9 @@ namespace ToKMLConversion
                         tempPath = System.IO.Path.GetDirectoryName(tempPath) + @"\" +
                                    System.IO.Path.GetFileName(tempPath).Replace(".dbf", "").Remove(7) + ".dbf";
 
-                    // Only copy if the filenames differ
-                    if (filePath != tempPath)
+                    // Only copy if the filenames differ and no file of the user's has the copy's name
+                    bool copied = filePath != tempPath && !System.IO.File.Exists(tempPath);
+                    if (copied)
                     {
                         if (System.IO.File.Exists(tempPath))
                         {
@@ -2063,7 +2074,7 @@ namespace ToKMLConversion
                     fillListBox(label_att, shapeAttributes);
                     fillListBox(height_att, shapeAttributes);
 
-                    if (filePath != tempPath)
+                    if (copied)
                     {
                         System.IO.File.Delete(tempPath);
                     }

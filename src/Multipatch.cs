@@ -47,10 +47,15 @@ namespace ToKMLConversion
             fakeScalingFactor = scalingFactor;
             isConstantZ = constantZ;
             height = z;
-            // The files are closed only after extrusion finishes normally. If extrusion throws,
-            // this call skips closeFiles.
-            extrudeShapefile();
-            closeFiles();
+            // The files are closed whether extrusion finishes or throws.
+            try
+            {
+                extrudeShapefile();
+            }
+            finally
+            {
+                closeFiles();
+            }
         }
 
         /// <summary>
@@ -111,6 +116,8 @@ namespace ToKMLConversion
                 Marshal.PtrToStructure(psCshape, psShape);
 
                 coords = new areaCoordinates(psShape, shape);
+                // coords holds managed copies, so the native object is freed here.
+                SHPDestroyObject(psCshape);
                 
                 addMultipatchWalls(coords);
 
@@ -127,6 +134,7 @@ namespace ToKMLConversion
             int columns = DBFGetFieldCount(inDbf);
             fieldTypes = new DBFFieldType[columns];
             fieldNames = new string[columns];
+            extPropertyColumnIndex = -1;
 
             int width = 0;
             int decimals = 0;
@@ -139,7 +147,7 @@ namespace ToKMLConversion
                 DBFAddField(outDbf, fieldNames[i], fieldTypes[i], width, decimals);
 
                 // The match is exact and case-sensitive. When no column matches,
-                // extPropertyColumnIndex keeps whatever value it had before.
+                // extPropertyColumnIndex stays -1 and every height reads as 0.
                 if (fieldNames[i] == extProperty)
                 {
                     extPropertyColumnIndex = i;
@@ -756,9 +764,16 @@ namespace ToKMLConversion
 
         private static void createObjFile()
         {
-            createOBJ();
-            copyMTL();
-            closeFiles();
+            // The input files are closed whether the OBJ is written or an error is thrown.
+            try
+            {
+                createOBJ();
+                copyMTL();
+            }
+            finally
+            {
+                closeFiles();
+            }
         }
 
         /// <summary>
@@ -806,7 +821,7 @@ namespace ToKMLConversion
                 if (type != ShapeType.Polygon && type != ShapeType.PolygonM &&
                     type != ShapeType.PolygonZ)
                 {
-                    throw new Exception("The input shape '" + dstShape + "' is not a polygon shape");
+                    throw new Exception("The input shape '" + srcShape + "' is not a polygon shape");
                 }
                 getExtrusionIndex();
                 IntPtr psCshape = IntPtr.Zero;
@@ -821,6 +836,7 @@ namespace ToKMLConversion
                     Marshal.PtrToStructure(psCshape, psShape);
 
                     coords = new areaCoordinates(psShape, shape);
+                    SHPDestroyObject(psCshape);
                     createVolume(coords, ndx);
                     // Each part emits two vertices (bottom and top) per distinct point, since the
                     // closing point is skipped. Over all parts this gives (nVertex - nParts) * 2.
@@ -888,10 +904,10 @@ namespace ToKMLConversion
                     vertexDef.Append("v " + coords.xCoords[vertex].ToString(format) + " " + coords.yCoords[vertex].ToString(format) + " 0\n");
                     try
                     {
-                        // The key is the X text joined directly to the Y text, mapped to the
+                        // The key is the X text and the Y text with a space between, mapped to the
                         // bottom vertex's global index. A repeated point throws and is ignored, so
                         // the first index is kept.
-                        vDic.Add(coords.xCoords[vertex].ToString(format) + coords.yCoords[vertex].ToString(format), (polygonFirstVertexIndex + count));
+                        vDic.Add(coords.xCoords[vertex].ToString(format) + " " + coords.yCoords[vertex].ToString(format), (polygonFirstVertexIndex + count));
                     }
                     catch { } 
                     vertexDef.Append("v " + coords.xCoords[vertex].ToString(format) + " " + coords.yCoords[vertex].ToString(format) + " " + extrusionValue.ToString(format) + "\n"); 
@@ -994,9 +1010,9 @@ namespace ToKMLConversion
             int valorVertex;
             foreach (CPoint2D vertPol in Pol.m_aVertices)
             {
-                // Cap vertices are found by the same X+Y text key used in createVolume. The same
+                // Cap vertices are found by the same "X Y" text key used in createVolume. The same
                 // format is required, or the lookup throws KeyNotFoundException.
-                valorVertex = vDic[vertPol.X.ToString(format) + vertPol.Y.ToString(format)];
+                valorVertex = vDic[vertPol.X.ToString(format) + " " + vertPol.Y.ToString(format)];
                 topP = topP + valorVertex + " ";
                 // The index plus one is the paired vertex at the extruded height.
                 bottomP = bottomP + (valorVertex + 1) + " ";
@@ -1023,7 +1039,7 @@ namespace ToKMLConversion
                 int valorVertex;
                 for (int k = 0; k < polShape.Polygons(i).Length; k++)
                 {
-                    valorVertex = vDic[polShape.Polygons(i)[k].X.ToString(format) + polShape.Polygons(i)[k].Y.ToString(format)];
+                    valorVertex = vDic[polShape.Polygons(i)[k].X.ToString(format) + " " + polShape.Polygons(i)[k].Y.ToString(format)];
                     topP = topP + valorVertex + " ";
                     bottomP = bottomP + (valorVertex + 1) + " ";
                 }
@@ -1096,12 +1112,13 @@ namespace ToKMLConversion
 
         /// <summary>
         /// Finds the height column for OBJ output. The match is exact and stops at the first hit;
-        /// with no match the index is left unchanged.
+        /// with no match the index is -1.
         /// </summary>
         private static void getExtrusionIndex()
         {
             int columns = DBFGetFieldCount(inDbf);
             string fieldName2;
+            extPropertyColumnIndex = -1;
 
             int width = 0;
             int decimals = 0;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -37,6 +38,11 @@ namespace ToKMLConversion.Tests
             string folder = Data.NewFolder();
             using (FormDriver window = new FormDriver())
             {
+                // ogr2ogr taking more than ten seconds, as on a large source, is waited for.
+                string slow = folder + "/slow-ogr2ogr";
+                File.WriteAllText(slow, "#!/bin/sh\nsleep 11\nexec \"" + System.Environment.CurrentDirectory + "/ogr2ogr/ogr2ogr.exe\" \"$@\"\n");
+                Data.Run("chmod", "+x \"" + slow + "\"", folder);
+                typeof(Form1).GetField("ogrPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window.Form, slow);
                 window.Type("scaling_box", "2");
                 string log = window.Convert(Data.Shapefile(folder, "bld"), folder + "/bld.kml");
                 Assert.Equal("Shape file conversion completed", log);
@@ -80,11 +86,15 @@ namespace ToKMLConversion.Tests
                 window.Type("proj_textBox", "EPSG:28992");
                 window.Control<CheckBox>("height_checkBox").Checked = true;
                 window.Control<NumericUpDown>("height_numeric").Value = 7;
-                window.Type("src_file", Data.Shapefile(folder, "bld"));
+                // A name with spaces goes to ogr2ogr as a copy; the user's own file under the
+                // name with underscores stays.
+                Data.Shapefile(folder, "my_bld");
+                window.Type("src_file", Data.Shapefile(folder, "my bld"));
                 window.Type("dst_file", folder + "/bld.kmz");
                 window.Click("run_button_Click");
                 Assert.Equal("Shape file conversion completed", window.Log);
             }
+            Assert.All(new[] { ".shp", ".shx", ".dbf" }, extension => Assert.True(File.Exists(folder + "/my_bld" + extension)));
 
             Assert.False(File.Exists(folder + "/bld.kml"));
             Assert.False(File.Exists(folder + "/bld_temp.kml"));
@@ -152,6 +162,10 @@ namespace ToKMLConversion.Tests
             {
                 window.Type("scaling_box", "2");
                 Assert.Equal("Shape file conversion completed", window.Convert(Data.Shapefile(folder, "bld"), folder + "/out.shp"));
+                // Another height attribute picked for the next run is the one it checks and uses.
+                window.SelectHeight("LABEL");
+                window.Click("run_button_Click");
+                Assert.Contains("LABEL does not contain a correct number", window.Log);
             }
 
             byte[] header = File.ReadAllBytes(folder + "/out.shp");
@@ -165,6 +179,32 @@ namespace ToKMLConversion.Tests
             // Hall: 8 walls, then bottom and top, each of its outer ring and hole.
             Assert.Equal(10, Regex.Matches(records[0], @"\(\(").Count);
             Assert.Equal(2, Regex.Matches(records[0], @"\d\),\(\d").Count);
+        }
+
+        [Fact]
+        public void ShpAndObjOfAPointSourceFailAndLetGoOfEveryFile()
+        {
+            string folder = Data.NewFolder();
+            File.WriteAllText(folder + "/pts.geojson", @"{""type"":""FeatureCollection"",""features"":[
+{""type"":""Feature"",""properties"":{""HEIGHT"":3},""geometry"":{""type"":""Point"",""coordinates"":[121000,487000]}}]}");
+            Data.Run("ogr2ogr", "-f \"ESRI Shapefile\" pts.shp pts.geojson", folder);
+            System.Type multipatch = typeof(Form1).Assembly.GetType("ToKMLConversion.Multipatch");
+            using (FormDriver window = new FormDriver())
+            {
+                window.Control<CheckBox>("height_checkBox").Checked = true;
+                window.Control<NumericUpDown>("height_numeric").Value = 3;
+                window.Type("src_file", folder + "/pts.shp");
+                foreach (string destination in new[] { "/out.shp", "/out.obj" })
+                {
+                    window.Type("dst_file", folder + destination);
+                    window.Click("run_button_Click");
+                    Assert.Contains("is not a polygon shape", window.Log);
+                    Assert.All(new[] { "inShp", "inDbf", "outShp", "outDbf" },
+                               handle => Assert.Equal(System.IntPtr.Zero, multipatch.GetField(handle, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)));
+                }
+            }
+            // The MultiPatch begun before the failure is closed into an empty shapefile.
+            Assert.Contains("Feature Count: 0", Data.Run("ogrinfo", "-al out.shp", folder));
         }
 
         private static double MaxZ(string wkt)

@@ -44,6 +44,12 @@ namespace ToKMLConversion.Tests
                     Assert.Equal(0, box.SelectedIndex);
                 }
 
+                // A long-named source leaves alone the .dbf named after its first seven characters.
+                File.WriteAllText(folder + "/buildin.dbf", "the user's own");
+                window.Type("src_file", Data.Shapefile(folder, "buildings_2008"));
+                Assert.Equal("Correct source shapefile", window.Log);
+                Assert.Equal("the user's own", File.ReadAllText(folder + "/buildin.dbf"));
+
                 // An emptied box is no path: its error goes to the log box.
                 window.Type("src_file", "");
                 Assert.NotEqual("Correct source shapefile", window.Log);
