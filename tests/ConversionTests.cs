@@ -185,15 +185,14 @@ namespace ToKMLConversion.Tests
         public void ShpAndObjOfAPointSourceFailAndLetGoOfEveryFile()
         {
             string folder = Data.NewFolder();
-            File.WriteAllText(folder + "/pts.geojson", @"{""type"":""FeatureCollection"",""features"":[
+            string points = Data.Shapefile(folder, "pts", @"{""type"":""FeatureCollection"",""features"":[
 {""type"":""Feature"",""properties"":{""HEIGHT"":3},""geometry"":{""type"":""Point"",""coordinates"":[121000,487000]}}]}");
-            Data.Run("ogr2ogr", "-f \"ESRI Shapefile\" pts.shp pts.geojson", folder);
             System.Type multipatch = typeof(Form1).Assembly.GetType("ToKMLConversion.Multipatch");
             using (FormDriver window = new FormDriver())
             {
                 window.Control<CheckBox>("height_checkBox").Checked = true;
                 window.Control<NumericUpDown>("height_numeric").Value = 3;
-                window.Type("src_file", folder + "/pts.shp");
+                window.Type("src_file", points);
                 foreach (string destination in new[] { "/out.shp", "/out.obj" })
                 {
                     window.Type("dst_file", folder + destination);

@@ -86,11 +86,11 @@ namespace ToKMLConversion.Tests
             return folder;
         }
 
-        /// <summary>Writes folder/name.shp with its .shx and .dbf and returns its path.</summary>
-        public static string Shapefile(string folder, string name)
+        /// <summary>Writes folder/name.shp with its .shx and .dbf, of the buildings or the given GeoJSON, and returns its path.</summary>
+        public static string Shapefile(string folder, string name, string geojson = Buildings)
         {
             string json = Path.Combine(folder, name + ".geojson");
-            File.WriteAllText(json, Buildings);
+            File.WriteAllText(json, geojson);
             string shp = Path.Combine(folder, name + ".shp");
             Run("ogr2ogr", "-f \"ESRI Shapefile\" \"" + shp + "\" \"" + json + "\"", folder);
             return shp;
