@@ -87,7 +87,7 @@ namespace ToKMLConversion
         private string projDest;
         private List<string> attNames = new List<string>();
         private List<string> attValues = new List<string>();
-        private Hashtable attNames2 = new Hashtable();
+        private Hashtable attValuesByName = new Hashtable();
         private string labelName = "";
         private string heightName = "";
         /// <summary>
@@ -286,14 +286,14 @@ namespace ToKMLConversion
                     height_checkBox.Checked = false;
                     ShapeFile sharpmapSF = new ShapeFile(src_file.Text);
                     sharpmapSF.Open();
-                    SharpMap.Data.FeatureDataRow r2 = sharpmapSF.GetFeature(0);
-                    int columnQuantity = r2.Table.Columns.Count;
+                    SharpMap.Data.FeatureDataRow firstRow = sharpmapSF.GetFeature(0);
+                    int columnQuantity = firstRow.Table.Columns.Count;
 
                     for (int i = 0; i < (columnQuantity); i++)
                     {
-                        if (r2.Table.Columns[i].ColumnName == heightName)
+                        if (firstRow.Table.Columns[i].ColumnName == heightName)
                         {
-                            string value = r2.ItemArray.GetValue(i).ToString();
+                            string value = firstRow.ItemArray.GetValue(i).ToString();
                             // Comma decimals are accepted, so "12,5" is checked as 12.5.
                             value = value.Replace(",", ".");
                             double numericValue;
@@ -754,14 +754,14 @@ namespace ToKMLConversion
                 {
                     ShapeFile sharpmapSF = new ShapeFile(src_file.Text);
                     sharpmapSF.Open();
-                    SharpMap.Data.FeatureDataRow r2 = sharpmapSF.GetFeature(0);
-                    int columnQuantity = r2.Table.Columns.Count;
+                    SharpMap.Data.FeatureDataRow firstRow = sharpmapSF.GetFeature(0);
+                    int columnQuantity = firstRow.Table.Columns.Count;
 
                     for (int i = 0; i < (columnQuantity); i++)
                     {
-                        if (r2.Table.Columns[i].ColumnName == heightName)
+                        if (firstRow.Table.Columns[i].ColumnName == heightName)
                         {
-                            string value = r2.ItemArray.GetValue(i).ToString();
+                            string value = firstRow.ItemArray.GetValue(i).ToString();
                             value = value.Replace(",", ".");
                             double numericValue;
 
@@ -818,14 +818,14 @@ namespace ToKMLConversion
                 {
                     ShapeFile sharpmapSF = new ShapeFile(src_file.Text);
                     sharpmapSF.Open();
-                    SharpMap.Data.FeatureDataRow r2 = sharpmapSF.GetFeature(0);
-                    int columnQuantity = r2.Table.Columns.Count;
+                    SharpMap.Data.FeatureDataRow firstRow = sharpmapSF.GetFeature(0);
+                    int columnQuantity = firstRow.Table.Columns.Count;
 
                     for (int i = 0; i < (columnQuantity); i++)
                     {
-                        if (r2.Table.Columns[i].ColumnName == heightName)
+                        if (firstRow.Table.Columns[i].ColumnName == heightName)
                         {
-                            string value = r2.ItemArray.GetValue(i).ToString();
+                            string value = firstRow.ItemArray.GetValue(i).ToString();
                             value = value.Replace(",", ".");
                             double numericValue;
 
@@ -1414,28 +1414,28 @@ namespace ToKMLConversion
                     color.Substring(2, 2) +
                     color.Substring(0, 2);
 
-                XmlNode kmllemStyleFolder = xmlDoc.CreateElement("Style");
+                XmlNode xNode_FolderStyle = xmlDoc.CreateElement("Style");
 
-                kmllemStyleFolder.Attributes.Append(xmlDoc.CreateAttribute("id"));
-                kmllemStyleFolder.Attributes["id"].Value = "folderStyle";
+                xNode_FolderStyle.Attributes.Append(xmlDoc.CreateAttribute("id"));
+                xNode_FolderStyle.Attributes["id"].Value = "folderStyle";
                 // insertSimpleElement puts each child first, so the style's children end up in
                 // reverse call order: IconStyle, LabelStyle, PolyStyle, LineStyle. Inside
                 // LabelStyle, scale precedes color.
-                insertSimpleElement("color", "ff000000", insertSimpleElement("LineStyle", "", kmllemStyleFolder));
-                insertSimpleElement("color", newcol, insertSimpleElement("PolyStyle", "", kmllemStyleFolder));
+                insertSimpleElement("color", "ff000000", insertSimpleElement("LineStyle", "", xNode_FolderStyle));
+                insertSimpleElement("color", newcol, insertSimpleElement("PolyStyle", "", xNode_FolderStyle));
 
-                XmlNode xNode_LabelStyle = insertSimpleElement("LabelStyle", "", kmllemStyleFolder);
+                XmlNode xNode_LabelStyle = insertSimpleElement("LabelStyle", "", xNode_FolderStyle);
                 //set placemark text to this color
                 insertSimpleElement("color", "ffffffff", xNode_LabelStyle);
                 //placemark size
                 insertSimpleElement("scale", "0.7", xNode_LabelStyle);
-                insertSimpleElement("Icon", "", insertSimpleElement("IconStyle", "", kmllemStyleFolder));
+                insertSimpleElement("Icon", "", insertSimpleElement("IconStyle", "", xNode_FolderStyle));
 
                 XmlNode oldNode_FolderSchema = xmlDoc.GetElementsByTagName("Schema")[0];
                 // A Schema must be present in the ogr2ogr output; it is replaced in the node that
                 // holds it (the Document, for ogr2ogr 3). If it is missing, the null reference ends
                 // in the catch.
-                oldNode_FolderSchema.ParentNode.ReplaceChild(kmllemStyleFolder, oldNode_FolderSchema);//remove the schema
+                oldNode_FolderSchema.ParentNode.ReplaceChild(xNode_FolderStyle, oldNode_FolderSchema);//remove the schema
 
 
                 // Walks siblings from the first Placemark. i counts every sibling, so "no label"
@@ -1483,9 +1483,9 @@ namespace ToKMLConversion
                 feature.RemoveChild(feature["ExtendedData"]);
             }
 
-            if (labelName != "" && attNames2.ContainsKey(labelName))
+            if (labelName != "" && attValuesByName.ContainsKey(labelName))
             {
-                insertSimpleElement("name", (string)attNames2[labelName], feature);
+                insertSimpleElement("name", (string)attValuesByName[labelName], feature);
             }
             else
             {
@@ -1522,10 +1522,10 @@ namespace ToKMLConversion
                 feature.RemoveChild(feature["ExtendedData"]);
             }
 
-            if (labelName != "" && attNames2.ContainsKey(labelName))
+            if (labelName != "" && attValuesByName.ContainsKey(labelName))
             {
                 double result;
-                string tmpValue = (string)attNames2[labelName];
+                string tmpValue = (string)attValuesByName[labelName];
                 tmpValue = tmpValue.Replace(",", ".");
                 bool succ = double.TryParse(tmpValue, ns, format, out result);
                 if (succ)
@@ -1602,19 +1602,19 @@ namespace ToKMLConversion
             // becomes "12.0". attValues is not touched, so the description still shows the
             // unscaled value.
             bool isHeightAttribute = false;
-            if (heightName != "" && attNames2.ContainsKey(heightName))
+            if (heightName != "" && attValuesByName.ContainsKey(heightName))
             {
-                isHeightAttribute = decimal.TryParse((string)attNames2[heightName], ns, format, out fieldHeight);
+                isHeightAttribute = decimal.TryParse((string)attValuesByName[heightName], ns, format, out fieldHeight);
                 if (isHeightAttribute)
                 {
                     fieldHeight *= scaling;
-                    attNames2[heightName] = fieldHeight.ToString(format);
+                    attValuesByName[heightName] = fieldHeight.ToString(format);
                 }
             }
 
             if (isHeightAttribute && heightName != "")
             {
-                height = (string)attNames2[heightName];
+                height = (string)attValuesByName[heightName];
                 height = height.ToString(format);
             }
             else
@@ -1685,13 +1685,13 @@ namespace ToKMLConversion
             // we want to replace the value of the height attribute with a multiplied version
             decimal fieldHeight = 0;
             bool isHeightAttribute = false;
-            if (heightName != "" && attNames2.ContainsKey(heightName))
+            if (heightName != "" && attValuesByName.ContainsKey(heightName))
             {
-                isHeightAttribute = decimal.TryParse((string)attNames2[heightName], ns, format, out fieldHeight);
+                isHeightAttribute = decimal.TryParse((string)attValuesByName[heightName], ns, format, out fieldHeight);
                 if (isHeightAttribute)
                 {
                     fieldHeight *= scaling;
-                    attNames2[heightName] = fieldHeight.ToString(format);
+                    attValuesByName[heightName] = fieldHeight.ToString(format);
                 }
             }
 
@@ -1699,7 +1699,7 @@ namespace ToKMLConversion
             string height;
             if (isHeightAttribute && heightName != "")
             {
-                height = (string)attNames2[heightName];//associated attribute is chosen if present
+                height = (string)attValuesByName[heightName];//associated attribute is chosen if present
                 height = height.ToString(format);
             }
             else
@@ -1754,18 +1754,18 @@ namespace ToKMLConversion
 
         private void extendedData(XmlNode extData)
         {
-            // Fills attNames and attValues in order for the description, and attNames2 for lookup
+            // Fills attNames and attValues in order for the description, and attValuesByName for lookup
             // by name. Hashtable.Add throws on a repeated name, which ends updateKML.
             attValues.Clear();
             attNames.Clear();
-            attNames2.Clear();
+            attValuesByName.Clear();
 
             List<XmlNode> attributes = nestedSearch(extData, "SimpleData");
             foreach (XmlNode X in attributes)
             {
                 attNames.Add(X.Attributes["name"].Value);
                 attValues.Add(X.InnerText);
-                attNames2.Add(X.Attributes["name"].Value, X.InnerText);
+                attValuesByName.Add(X.Attributes["name"].Value, X.InnerText);
             }
         }
 
@@ -2059,14 +2059,14 @@ namespace ToKMLConversion
                     sharpmapSF.Open();
                     // GetFeature(0) needs at least one feature; the column names are taken from
                     // its table.
-                    SharpMap.Data.FeatureDataRow r2 = sharpmapSF.GetFeature(0);
+                    SharpMap.Data.FeatureDataRow firstRow = sharpmapSF.GetFeature(0);
 
-                    int columnQuantity = r2.Table.Columns.Count;
+                    int columnQuantity = firstRow.Table.Columns.Count;
                     string[] shapeAttributes = new string[columnQuantity];
 
                     for (int i = 0; i < (columnQuantity); i++)
                     {
-                        shapeAttributes[i] = r2.Table.Columns[i].ColumnName;
+                        shapeAttributes[i] = firstRow.Table.Columns[i].ColumnName;
                     }
                     sharpmapSF.Close();
 
