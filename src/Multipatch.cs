@@ -20,7 +20,7 @@ namespace ToKMLConversion
         static string extProperty;
         static string srcShape;
         static string dstShape;
-        static double fakeScalingFactor = 1.0;
+        static double scaling = 1.0;
         static DBFFieldType[] fieldTypes;
         static StringBuilder vertexDef;
         static StringBuilder facesDef;
@@ -44,7 +44,7 @@ namespace ToKMLConversion
             extProperty = extProp;
             dstShape = dstFile;
             srcShape = srcFile;
-            fakeScalingFactor = scalingFactor;
+            scaling = scalingFactor;
             isConstantZ = constantZ;
             height = z;
             // The files are closed whether extrusion finishes or throws.
@@ -69,7 +69,7 @@ namespace ToKMLConversion
             extProperty = extProp;
             dstShape = dstFile;
             srcShape = srcFile;
-            fakeScalingFactor = scalingFactor;
+            scaling = scalingFactor;
             isConstantZ = constantZ;
             height = z;
             createObjFile();
@@ -231,10 +231,10 @@ namespace ToKMLConversion
             // The return value is the new record's index, which becomes the row number in the
             // output DBF. Shape records and attribute rows stay aligned only because each write is
             // followed by exactly one addDBFEntry.
-            int newShpCount = SHPWriteObject(outShp, -1, shape);
+            int newShpIndex = SHPWriteObject(outShp, -1, shape);
             SHPDestroyObject(shape);
 
-            addDBFEntry(coords.fid, newShpCount, "ALL");
+            addDBFEntry(coords.fid, newShpIndex, "ALL");
         }
 
         private static double getRelelev(areaCoordinates coords)
@@ -254,12 +254,12 @@ namespace ToKMLConversion
             {
                 // Height is the attribute or constant value times the scale factor. For example, a
                 // height of 12 with a factor of 2.5 gives a top at z = 30.
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
 
             }
             else
             {
-                extrusionValue = coords.relelev * fakeScalingFactor;
+                extrusionValue = coords.relelev * scaling;
             }
 
             // create bottom polygon
@@ -273,10 +273,10 @@ namespace ToKMLConversion
                 coords.xCoords.ToArray(), coords.yCoords.ToArray(), Z, null);
 
             SHPRewindObject(outShp, psShape);
-            int newShpCount = SHPWriteObject(outShp, -1, psShape);
+            int newShpIndex = SHPWriteObject(outShp, -1, psShape);
             SHPDestroyObject(psShape);
 
-            addDBFEntry(coords.fid, newShpCount, "BOTTOM");
+            addDBFEntry(coords.fid, newShpIndex, "BOTTOM");
 
             // create top polygon
             for (int h = 0; h < coords.nVertex; h++)
@@ -286,10 +286,10 @@ namespace ToKMLConversion
             psShape = SHPCreateObject(ShapeType.PolygonZ, -1, coords.nParts, coords.partOffset.ToArray(), null, coords.nVertex,
                 coords.xCoords.ToArray(), coords.yCoords.ToArray(), Z, null);
 
-            newShpCount = SHPWriteObject(outShp, -1, psShape);
+            newShpIndex = SHPWriteObject(outShp, -1, psShape);
             SHPDestroyObject(psShape);
 
-            addDBFEntry(coords.fid, newShpCount, "TOP");
+            addDBFEntry(coords.fid, newShpIndex, "TOP");
         }
 
         private static multipatchInformation addPolygons(areaCoordinates coords, multipatchInformation multi, int partIni, int partEnd)
@@ -298,12 +298,12 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
 
             }
             else
             {
-                extrusionValue = coords.relelev * fakeScalingFactor;
+                extrusionValue = coords.relelev * scaling;
             }
 
             int numberOfVertex = partEnd - partIni;
@@ -349,12 +349,12 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
 
             }
             else
             {
-                extrusionValue = coords.relelev * fakeScalingFactor;
+                extrusionValue = coords.relelev * scaling;
             }
 
             int numberOfVertex = 0;
@@ -451,11 +451,11 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
             }
             else
             {
-            extrusionValue = coords.relelev * fakeScalingFactor;
+            extrusionValue = coords.relelev * scaling;
             }
         
 
@@ -481,10 +481,10 @@ namespace ToKMLConversion
             };
 
             IntPtr psShape = SHPCreateSimpleObject(ShapeType.PolygonZ, 5, X, Y, Z);
-            int newShpCount = SHPWriteObject(outShp, -1, psShape);
+            int newShpIndex = SHPWriteObject(outShp, -1, psShape);
             SHPDestroyObject(psShape);
 
-            addDBFEntry(coords.fid, newShpCount, "VERTICAL");
+            addDBFEntry(coords.fid, newShpIndex, "VERTICAL");
         }
 
         private static multipatchInformation addPolygon(areaCoordinates coords, int vertex, multipatchInformation multi)
@@ -493,11 +493,11 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
             }
             else
             {
-                extrusionValue = coords.relelev * fakeScalingFactor;
+                extrusionValue = coords.relelev * scaling;
             }
 
 
@@ -880,12 +880,12 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * fakeScalingFactor;
+                extrusionValue = (double)height * scaling;
 
             }
             else
             {
-                extrusionValue = getExtrusionValue(coords) * fakeScalingFactor;
+                extrusionValue = getExtrusionValue(coords) * scaling;
             }
 
             int count=0;
@@ -947,7 +947,7 @@ namespace ToKMLConversion
             int nextOffset;
 
             CPolygon RegionP = new CPolygon();
-            CPolygon RegionPReverse = new CPolygon();
+            CPolygon PrevRegionP = new CPolygon();
             
             
             
@@ -979,24 +979,24 @@ namespace ToKMLConversion
                 {
                     
                     CPoint2D P1 = RegionP.m_aVertices[0];
-                    if (P1.PointInsidePolygon(RegionPReverse.m_aVertices ))
+                    if (P1.PointInsidePolygon(PrevRegionP.m_aVertices ))
                     {
-                        RegionP = mergePolygons(RegionP,RegionPReverse);
+                        RegionP = mergePolygons(RegionP,PrevRegionP);
                     }
                     else
                     {
-                        CPolygonShape pepe = new CPolygonShape(RegionPReverse.m_aVertices);
-                        pepe.CutEar();
-                        drawPol(pepe);
+                        CPolygonShape PrevRegionCut = new CPolygonShape(PrevRegionP.m_aVertices);
+                        PrevRegionCut.CutEar();
+                        drawPol(PrevRegionCut);
                     }
 
                 }
-                RegionPReverse = RegionP;
+                PrevRegionP = RegionP;
 
             }
             // The last accumulated region is emitted after the loop, because the loop emits a
             // region only when a new one begins.
-            CPolygonShape PolCut = new CPolygonShape(RegionPReverse.m_aVertices);
+            CPolygonShape PolCut = new CPolygonShape(PrevRegionP.m_aVertices);
             CPolygon UpPolyEnd = new CPolygon(PolCut.m_aUpdatedPolygonVertices);
             PolCut.CutEar();
 
