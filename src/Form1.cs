@@ -535,7 +535,7 @@ namespace ToKMLConversion
                     }
                     else
                     {
-                        projDest = "-t_srs \"+proj=sterea +lat_0=52.15616055555555 +lon_0=5.38763888888889 +k=0.999908 +x_0=155000 +y_0=463000 +ellps=bessel +towgs84=565.237,50.0087,465.658,-0.406857,0.350733,-1.87035,4.0812 +units=m +no_defs <>\"";
+                        projDest = "-t_srs " + RDSProj;
                         startInfo = new ProcessStartInfo(ogrPath, "-f KML " + projSource + " " + projDest + " \"" + noExOutputFileName + "_temp.kml\" \"" + newFilePath + "\"");
                     }
                 }
@@ -655,7 +655,7 @@ namespace ToKMLConversion
                 featureDetails details;
                 SharpMap.Data.FeatureDataRow feature;
 
-                recordCount = (int)sharpmapSF.GetFeatureCount();
+                recordCount = sharpmapSF.GetFeatureCount();
 
                 // If height_checkBox is checked assign a fixed value to height
                 if (height_checkBox.Checked) fixedHeight = height_numeric.Value;
@@ -1615,7 +1615,6 @@ namespace ToKMLConversion
             if (isHeightAttribute && heightName != "")
             {
                 height = (string)attValuesByName[heightName];
-                height = height.ToString(format);
             }
             else
             {
@@ -1700,7 +1699,6 @@ namespace ToKMLConversion
             if (isHeightAttribute && heightName != "")
             {
                 height = (string)attValuesByName[heightName];//associated attribute is chosen if present
-                height = height.ToString(format);
             }
             else
             {
@@ -1891,11 +1889,10 @@ namespace ToKMLConversion
 
         public static void ZipIt(string file, string outPathAndZipFile, string password)
         {
-            string strOutput = outPathAndZipFile;
             // The parent folder's length plus one for the separator is stripped from the entry
             // name: "C:\out\a.kml" has parent "C:\out" (6 characters), giving entry "a.kml".
             int intTrim = (Directory.GetParent(file)).ToString().Length; intTrim++;
-            ZipOutputStream zStream = new ZipOutputStream(File.Create(strOutput));
+            ZipOutputStream zStream = new ZipOutputStream(File.Create(outPathAndZipFile));
             if (password != string.Empty) zStream.Password = password;
             // Level 9 is the highest compression. An empty password leaves the archive
             // unencrypted.

@@ -214,11 +214,6 @@ namespace ToKMLConversion
 
             multi = addPolygons(coords, multi);
             
-            double[] Z = new double[coords.nVertex];
-            for (int h = 0; h < coords.nVertex; h++)
-            {
-                Z[h] = 0;
-            }
             IntPtr shape;
             // Part count, offsets, types and vertex count come from the parallel lists in multi.
             // These must stay in step, or the native writer reads past the arrays.
@@ -242,8 +237,7 @@ namespace ToKMLConversion
             
             // The shapefile record index is used as the DBF row. This assumes the .shp and .dbf
             // rows correspond one to one.
-            double scalingCol = DBFReadDoubleAttribute(inDbf, coords.fid, extPropertyColumnIndex);
-            return scalingCol;
+            return DBFReadDoubleAttribute(inDbf, coords.fid, extPropertyColumnIndex);
         }
 
         private static void addPolygons(areaCoordinates coords)
@@ -254,7 +248,7 @@ namespace ToKMLConversion
             {
                 // Height is the attribute or constant value times the scale factor. For example, a
                 // height of 12 with a factor of 2.5 gives a top at z = 30.
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
 
             }
             else
@@ -298,7 +292,7 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
 
             }
             else
@@ -349,7 +343,7 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
 
             }
             else
@@ -451,7 +445,7 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
             }
             else
             {
@@ -493,7 +487,7 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
             }
             else
             {
@@ -804,7 +798,6 @@ namespace ToKMLConversion
             // only the input.
             bindFiles(false);
             StreamWriter sw = new StreamWriter(dstShape);
-            string completeText = "";
             sw.WriteLine("# " + dstShape);
             // The material name must match the file copied by copyMTL. The usemtl names "grey",
             // "red" and "blue" must exist in it.
@@ -845,10 +838,6 @@ namespace ToKMLConversion
                     sw.WriteLine("g poly" + shape + "\n");
                     sw.WriteLine(vertexDef.ToString() + "\n");
                     sw.WriteLine(facesDef.ToString() + "\n");
-
-                    completeText = completeText + "g poly" + shape + "\n";
-                    completeText = completeText + vertexDef.ToString() + "\n";
-                    completeText = completeText + facesDef.ToString() + "\n";
                    
                 }
                 
@@ -880,7 +869,7 @@ namespace ToKMLConversion
 
             if (isConstantZ == true)
             {
-                extrusionValue = (double)height * scaling;
+                extrusionValue = height * scaling;
 
             }
             else
@@ -896,7 +885,6 @@ namespace ToKMLConversion
                     nextOffset = coords.partOffset[part + 1];
                 else
                     nextOffset = coords.nVertex;
-                int primero = coords.partOffset[part];
                 int firstAux = count;
                 facesDef.Append("usemtl grey\n");
                 for (int vertex = coords.partOffset[part]; vertex < nextOffset - 1; vertex++)
@@ -958,7 +946,6 @@ namespace ToKMLConversion
                     nextOffset = coords.partOffset[part + 1];
                 else
                     nextOffset = coords.nVertex;
-                int primero = coords.partOffset[part];
                 
 
                 CPoint2D[] vertex = new CPoint2D[nextOffset - 1 - coords.partOffset[part]];
@@ -997,7 +984,6 @@ namespace ToKMLConversion
             // The last accumulated region is emitted after the loop, because the loop emits a
             // region only when a new one begins.
             CPolygonShape PolCut = new CPolygonShape(PrevRegionP.m_aVertices);
-            CPolygon UpPolyEnd = new CPolygon(PolCut.m_aUpdatedPolygonVertices);
             PolCut.CutEar();
 
             drawPol(PolCut);
@@ -1117,7 +1103,6 @@ namespace ToKMLConversion
         private static void getExtrusionIndex()
         {
             int columns = DBFGetFieldCount(inDbf);
-            string fieldName2;
             extPropertyColumnIndex = -1;
 
             int width = 0;
@@ -1127,9 +1112,8 @@ namespace ToKMLConversion
             {
                 StringBuilder fieldName = new StringBuilder(12);
                 DBFGetFieldInfo(inDbf, i, fieldName, ref width, ref decimals);
-                fieldName2 = fieldName.ToString();
 
-                if (fieldName2 == extProperty)
+                if (fieldName.ToString() == extProperty)
                 {
                     extPropertyColumnIndex = i;
                     break;
