@@ -778,8 +778,8 @@ namespace ToKMLConversion
         {
             string prog_path = System.Windows.Forms.Application.StartupPath;
             string pathOrigen = prog_path + "\\MtlTemplate\\colors.mtl";
-            string mtlName = System.IO.Path.GetDirectoryName(dstShape);
-            string pathDestino = mtlName + "\\colors.mtl";
+            string dstFolder = System.IO.Path.GetDirectoryName(dstShape);
+            string pathDestino = dstFolder + "\\colors.mtl";
 
             
 
