@@ -1752,8 +1752,8 @@ namespace ToKMLConversion
 
         private void extendedData(XmlNode extData)
         {
-            // Fills attNames and attValues in order for the description, and attValuesByName for lookup
-            // by name. Hashtable.Add throws on a repeated name, which ends updateKML.
+            // Fills attNames and attValues in order for the description, and attValuesByName for
+            // lookup by name. Hashtable.Add throws on a repeated name, which ends updateKML.
             attValues.Clear();
             attNames.Clear();
             attValuesByName.Clear();
